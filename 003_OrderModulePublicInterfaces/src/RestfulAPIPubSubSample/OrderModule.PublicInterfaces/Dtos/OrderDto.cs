@@ -1,0 +1,12 @@
+using System;
+
+namespace OrderModule.PublicInterfaces.Dtos
+{
+    [Serializable]
+    public class OrderDto
+    {
+        public OrderDto()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace OrderModule.PublicInterfaces.Events
+{
+    public class OrderAddedEvent
+    {
+        public OrderAddedEvent()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace OrderModule.PublicInterfaces.Events
+{
+    class OrderShippedEvent
+    {
+        public OrderShippedEvent()
+        { 
+            
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using OrderModule.PublicInterfaces.Dtos;
+
+namespace OrderModule.PublicInterfaces
+{
+    public interface IOrderProcessor
+    {
+        Guid PlaceOrder(OrderDto order);
+    }
+}

@@ -1,0 +1,7 @@
+namespace OrderPDFProcessor.PublicInterfaces.Events
+{
+    public class PDFUpdatedEvent
+    {
+        public PDFUpdatedEvent() { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace OrderPDFProcessor.PublicInterfaces
+{
+    public interface IPDFProcessorConfig
+    {
+        string GetPDFRepositoryBasePath();
+    }
+}

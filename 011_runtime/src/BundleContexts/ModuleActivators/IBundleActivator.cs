@@ -1,0 +1,11 @@
+using OSGIFramework.BundleContexts;
+
+namespace OSGIFramework
+{
+	public interface IBundleActivator
+	{
+		void Startup(BundleContext bc);
+
+		void Stop(BundleContext bc);
+	}
+}

@@ -1,0 +1,12 @@
+namespace OSGIFramework
+{
+    public enum BundleStatus
+    {
+        Install,
+        Update,
+        Refresh,
+        Start,
+        Stop,
+        Uninstall
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Reflection;
+using OSGIFramework.BundleContexts;
+
+namespace OSGIFramework.Helps
+{
+    public class TypeHelper
+    {
+        public static Type ParseType(string moduleName, string typeModule, string typeFullName)
+        {
+            string file = AppDomain.CurrentDomain.BaseDirectory;
+            if (moduleName != null && moduleName.Trim().Length > 0)
+                file = BundleContext.Current.GetModuleInfo(moduleName).ModuleRootPath;
+
+            if (typeModule != null && typeModule.Trim().Length > 0)
+            {
+                file = Path.Combine(file, typeModule);
+            }
+
+            if (File.Exists(file))
+            {
+                return TryGetType(typeFullName, file);
+            }
+            else
+            {
+                string[] files = Directory.GetFiles(file, "*.dll");
+                foreach (string item in files)
+                {
+                    Type type = TryGetType(typeFullName, item);
+                    if (type != null) return type;
+                }
+            }
+            return null;
+        }
+
+        private static Type TryGetType(string typeFullName, string dllFile)
+        {
+            byte[] bytes = File.ReadAllBytes(dllFile);
+            Assembly assembly = Assembly.Load(bytes);
+            return assembly.GetType(typeFullName);
+        }
+    }
+}

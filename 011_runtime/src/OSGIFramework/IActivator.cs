@@ -1,0 +1,8 @@
+namespace OSGIFramework
+{
+    public interface IActivator
+    {
+        void Startup(BundleContext bc);
+        void Stop(BundleContext bc);
+    }
+}

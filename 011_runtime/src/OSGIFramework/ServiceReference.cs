@@ -1,0 +1,9 @@
+namespace OSGIFramework
+{
+    public class ServiceReference
+    {
+        public ServiceReference ()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using OSGIFramework.BundleContexts;
+
+namespace OSGIFramework
+{
+    public abstract class Bundle : IBundle
+    {
+    }
+}

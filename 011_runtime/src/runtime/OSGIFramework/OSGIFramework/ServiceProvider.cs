@@ -1,0 +1,10 @@
+using System;
+using OSGIFramework.BundleContexts;
+
+namespace OSGIFramework
+{
+    public abstract class ServiceProvider : MarshalByRefObject
+    {
+
+    }
+}

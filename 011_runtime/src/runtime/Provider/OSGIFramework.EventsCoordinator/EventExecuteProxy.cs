@@ -1,0 +1,6 @@
+namespace OSGIFramework.EventsCoordinator
+{
+    class EventExecuteProxy
+    {
+    }
+}

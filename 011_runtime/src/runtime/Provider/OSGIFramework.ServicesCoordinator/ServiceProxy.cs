@@ -1,0 +1,6 @@
+namespace OSGIFramework.ServicesCoordinator
+{
+    class ServiceProxy
+    {
+    }
+}
