@@ -1,5 +1,6 @@
 using System;
 using OSGIFramework;
+using OSGIFramework.BundleContexts;
 
 
 namespace UIModule

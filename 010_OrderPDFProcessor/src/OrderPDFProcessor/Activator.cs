@@ -3,7 +3,6 @@ using System;
 
 using OSGIFramework;
 using OSGIFramework.BundleContexts;
-using OSGIFramework.Utilities;
 using OrderPDFProcessor.PublicInterfaces;
 
 namespace OrderPDFProcessor

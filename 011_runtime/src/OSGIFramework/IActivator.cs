@@ -1,3 +1,5 @@
+using OSGIFramework.BundleContexts;
+
 namespace OSGIFramework
 {
     public interface IActivator

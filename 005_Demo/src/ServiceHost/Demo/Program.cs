@@ -2,7 +2,6 @@ using OrderModule.PublicInterfaces;
 using OrderModule.PublicInterfaces.Dtos;
 using System;
 using OSGIFramework;
-using OSGIFramework.Attributes;
 using System.Threading;
 using OSGIFramework.BundleContexts;
 namespace DemoConsole

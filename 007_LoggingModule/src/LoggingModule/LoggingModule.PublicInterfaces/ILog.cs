@@ -1,0 +1,7 @@
+namespace LoggingModule.PublicInterfaces
+{
+    public interface ILog
+    {
+        void Log(string msg);
+    }
+}

@@ -1,0 +1,6 @@
+namespace OSGIFramework
+{
+    public interface IBundle
+    {
+    }
+}

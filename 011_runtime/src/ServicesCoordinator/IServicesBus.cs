@@ -1,0 +1,6 @@
+namespace OSGIFramework.ServicesCoordinator
+{
+    public interface IServicesBus
+    {
+    }
+}
