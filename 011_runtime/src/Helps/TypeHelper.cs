@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using OSGIFramework.BundleContexts;
 
@@ -36,8 +37,13 @@ namespace OSGIFramework.Helps
 
         private static Type TryGetType(string typeFullName, string dllFile)
         {
-            byte[] bytes = File.ReadAllBytes(dllFile);
-            Assembly assembly = Assembly.Load(bytes);
+            string name = AssemblyName.GetAssemblyName(dllFile).FullName;
+            Assembly assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.FullName == name);
+            if (assembly == null)
+            {
+                byte[] bytes = File.ReadAllBytes(dllFile);
+                assembly = Assembly.Load(bytes);
+            }
             return assembly.GetType(typeFullName);
         }
     }
