@@ -4,6 +4,8 @@ using System;
 using OrderModule.PublicInterfaces.Dtos;
 using OSGIFramework.BundleContexts;
 using LoggingModule.PublicInterfaces;
+using OrderModule.PublicInterfaces.Events;
+using OSGIFramework.EventsCoordinator;
 
 namespace OrderModule
 {
@@ -20,6 +22,7 @@ namespace OrderModule
             System.Console.WriteLine("------------------------");
             System.Console.WriteLine(AppDomain.CurrentDomain.FriendlyName);
             System.Console.WriteLine("------------------------");
+            new EventBus().TriggerEvent(new OrderAddedEvent());
             return Guid.NewGuid();
         }
     }

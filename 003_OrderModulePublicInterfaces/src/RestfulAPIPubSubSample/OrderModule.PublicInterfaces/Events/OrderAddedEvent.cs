@@ -1,5 +1,8 @@
+using System;
+
 namespace OrderModule.PublicInterfaces.Events
 {
+    [Serializable]
     public class OrderAddedEvent
     {
         public OrderAddedEvent()

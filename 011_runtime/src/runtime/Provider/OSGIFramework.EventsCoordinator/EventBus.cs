@@ -1,4 +1,4 @@
-using System;
+using OSGIFramework.BundleContexts;
 
 namespace OSGIFramework.EventsCoordinator
 {
@@ -6,7 +6,7 @@ namespace OSGIFramework.EventsCoordinator
     {
         public void TriggerEvent<T>(T evt) where T : class
         {
-            throw new NotImplementedException();
+            BundleContext.GetRuntime().TriggerEvent(typeof(T).FullName, evt);
         }
     }
 }

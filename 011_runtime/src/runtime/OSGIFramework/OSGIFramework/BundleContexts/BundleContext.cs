@@ -31,7 +31,7 @@ namespace OSGIFramework.BundleContexts
         /// get runtime processor
         /// </summary>
         /// <returns></returns>
-        protected static BundleRuntimeProcessor GetRuntime()
+        protected internal static BundleRuntimeProcessor GetRuntime()
         {
             if (AppDomain.CurrentDomain.IsDefaultAppDomain())
                 return BundleRuntimeProcessor.Current;

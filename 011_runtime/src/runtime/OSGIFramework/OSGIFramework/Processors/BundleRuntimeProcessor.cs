@@ -376,6 +376,12 @@ namespace OSGIFramework.Processors
             context.RegisterOSGIService(requestServiceType, GetServiceProviderType(requestServiceType), prot, serviceUri);
         }
 
+        internal void TriggerEvent(string eventType, object evt)
+        {
+            foreach (var moduleContext in moduleSandBoxes)
+                moduleContext.TriggerEvent(eventType, evt);
+        }
+
         internal ModuleInfo GetModuleInfo(string moduleName)
         {
             foreach (var item in moduleConfigs)

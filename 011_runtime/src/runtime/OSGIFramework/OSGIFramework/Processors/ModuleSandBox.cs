@@ -9,6 +9,7 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Lifetime;
 using System.Runtime.Remoting;
 using OSGIFramework.Helps;
+using OSGIFramework.EventsCoordinator;
 
 namespace  OSGIFramework.Processors
 {
@@ -82,6 +83,19 @@ namespace  OSGIFramework.Processors
         {
             var target = new AppDomainDelegate(requestServiceType, serviceProviderType, prot, serviceUri);
             appDomain.DoCallBack(target.RegisterOSGIService);
+        }
+        /// <summary>
+        /// run the handlers mapped to eventType in the module's AppDomain
+        /// </summary>
+        /// <param name="eventType"></param>
+        /// <param name="evt"></param>
+        public void TriggerEvent(string eventType, object evt)
+        {
+            foreach (var mapping in moduleInfo.EventMappings.Where(t => t.Event == eventType))
+            {
+                var proxy = (EventExecuteProxy)appDomain.CreateInstanceAndUnwrap(typeof(EventExecuteProxy).Assembly.FullName, typeof(EventExecuteProxy).FullName);
+                proxy.Execute(moduleInfo.Assembly, mapping.Handler, evt);
+            }
         }
         [Serializable]
         private class AppDomainDelegate
