@@ -32,7 +32,7 @@ namespace OSGIFramework.Tests
         }
 
         [Fact]
-        public void HostFailsOnMissingManifestsAndUnregisteredServices()
+        public void HostSkipsANativeDllAndFailsOnMissingManifestsAndUnregisteredServices()
         {
             var root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             var host = Path.Combine(root, "Host");
@@ -43,20 +43,26 @@ namespace OSGIFramework.Tests
                 File.Copy(file, Path.Combine(host, Path.GetFileName(file)));
             foreach (var file in Directory.GetFiles(Path.Combine(HostProcess.Bin, "Modules", "UIModule")))
                 File.Copy(file, Path.Combine(module, Path.GetFileName(file)));
-            Func<string, bool> fails = message => HostProcess.Run(host, "OSGIHost3.exe").Any(l => l.Contains(message));
+            //native dlls, until the folder lists one before OSGIFramework.dll, where the host looks for its own types
+            for (int i = 0; i < 16 && Directory.GetFiles(host, "*.dll").TakeWhile(f => !f.EndsWith("OSGIFramework.dll")).All(f => !f.Contains("native")); i++)
+                File.WriteAllBytes(Path.Combine(host, "native" + i + ".dll"), new byte[64]);
+            Func<string, bool> prints = message => HostProcess.Run(host, "OSGIHost3.exe").Any(l => l.Contains(message));
             Action<string> list = manifest => File.WriteAllText(Path.Combine(host, "Manifests.xml"),
                 "<Manifests><ServicePort>9011</ServicePort><Manifest>" + manifest + "</Manifest></Manifests>");
             try
             {
-                Assert.True(fails("Manifests.xml not found!"));
+                Assert.True(prints("Manifests.xml not found!"));
 
                 list("../Modules/Missing/Manifest.xml");
-                Assert.True(fails("Cannot found manifest file: ../Modules/Missing/Manifest.xml"));
+                Assert.True(prints("Cannot found manifest file: ../Modules/Missing/Manifest.xml"));
+
+                list("../Modules/UIModule/Manifest.xml");
+                Assert.True(prints("Server 3 Started"));
 
                 var manifest = Path.Combine(module, "Manifest.xml");
                 File.WriteAllText(manifest, File.ReadAllText(manifest).Replace("</Manifest>", "<ProvidedService>UIModule.IMissing</ProvidedService></Manifest>"));
                 list("../Modules/UIModule/Manifest.xml");
-                Assert.True(fails("Not found service for: UIModule.IMissing"));
+                Assert.True(prints("Not found service for: UIModule.IMissing"));
             }
             finally
             {

@@ -28,7 +28,15 @@ namespace OSGIFramework.Helps
                 string[] files = Directory.GetFiles(file, "*.dll");
                 foreach (string item in files)
                 {
-                    Type type = TryGetType(typeFullName, item);
+                    Type type;
+                    try
+                    {
+                        type = TryGetType(typeFullName, item);
+                    }
+                    catch (BadImageFormatException)
+                    {
+                        continue;
+                    }
                     if (type != null) return type;
                 }
             }
