@@ -210,9 +210,10 @@ namespace OSGIFramework.Processors
         /// <param name="providerType"></param>
         internal void DeleteServiceMap(string moduleName, string requestType, string providerType)
         {
+            int index = GetServiceModuleNames(requestType).IndexOf(moduleName);
             DeleteServiceProviderMapInfo(requestType, providerType);
             DeleteServiceModuleNameMapInfo(requestType, moduleName);
-            DeleteServiceModuleDllFileNameMapInfo(requestType);
+            DeleteServiceModuleDllFileNameMapInfo(requestType, index);
         }
         internal List<KeyValuePair<string, string>> GetServiceMap(string requestType)
         {
@@ -283,14 +284,20 @@ namespace OSGIFramework.Processors
             var targets = map_ServiceRequestType_ModuleName[requestType];
             targets.Remove(moduleName);
         }
-        private void DeleteServiceModuleDllFileNameMapInfo(string requestType)
+        private void DeleteServiceModuleDllFileNameMapInfo(string requestType, int index)
         {
+            //a file name shared by the modules left stays
+            int count = GetServiceModuleNames(requestType).Count;
             if (!map_ServiceRequestType_DLLFileName.ContainsKey(requestType))
                 return;
-            map_ServiceRequestType_DLLFileName.Remove(requestType);
+            var targets = map_ServiceRequestType_DLLFileName[requestType];
+            if (index >= 0 && targets.Count > count)
+                targets.RemoveAt(index);
             if (!map_ServiceRequestType_SPDLLFileName.ContainsKey(requestType))
                 return;
-            map_ServiceRequestType_SPDLLFileName.Remove(requestType);
+            targets = map_ServiceRequestType_SPDLLFileName[requestType];
+            if (index >= 0 && targets.Count > count)
+                targets.RemoveAt(index);
         }
         private void DeleteServiceProviderMapInfo(string requestType, string providerType)
         {
