@@ -19,11 +19,23 @@ namespace OSGIFramework.Tests
             var runtime = new BundleRuntime();
             runtime.Start();
             var context = BundleContext.Current;
+            //the remote one, from this host's own port, stays open while the next one is opened
+            var remote = (IOrderProcessor)context.GetProvidedServices(typeof(IOrderProcessor).FullName).Last();
             Console.WriteLine(context.GetProvidedService<IOrderProcessor>().PlaceOrder(new OrderDto()));
+            Console.WriteLine(remote.PlaceOrder(new OrderDto()));
             context.GetProvidedService<IPDFProcessor>().RemovePDFByOrderID("1");
-            Console.WriteLine(context.GetProvidedService<IPDFProcessorConfig>().GetPDFRepositoryBasePath());
+            var config = context.GetProvidedService<IPDFProcessorConfig>();
+            Console.WriteLine(config.GetPDFRepositoryBasePath());
             runtime.Stop();
             runtime.Dispose();
+            try
+            {
+                config.GetPDFRepositoryBasePath();
+            }
+            catch (AppDomainUnloadedException e)
+            {
+                Console.WriteLine(e.GetType().Name);
+            }
         }
 
         [Fact]
@@ -35,10 +47,11 @@ namespace OSGIFramework.Tests
             Assert.Equal("LoggingModule", domainAfter("LogImpl: log something..."));
             Assert.Equal("OrderModule", domainAfter("PlaceOrder body"));
             Guid order;
-            Assert.Single(lines, l => Guid.TryParse(l, out order) && order != Guid.Empty);
+            Assert.Equal(2, lines.Where(l => Guid.TryParse(l, out order) && order != Guid.Empty).Distinct().Count());
             Assert.Equal("OrderPDFProcessor", domainAfter("RemovePDFByOrderID(1)"));
             Assert.Equal("OrderPDFProcessor", lines[lines.IndexOf("GetPDFRepositoryBasePath()") - 2]);
             Assert.Contains("this is a mock path", lines);
+            Assert.Equal("AppDomainUnloadedException", lines.Last());
         }
     }
 }

@@ -21,7 +21,7 @@ namespace OSGIFramework.Helps
 
             BinaryServerFormatterSinkProvider binaryProv = new BinaryServerFormatterSinkProvider();
             BinaryClientFormatterSinkProvider binaryClientProv = new BinaryClientFormatterSinkProvider();
-            binaryProv.TypeFilterLevel = TypeFilterLevel.Full;
+            binaryProv.TypeFilterLevel = TypeFilterLevel.Low;
             IDictionary props = new Hashtable();
             props["port"] = prot;
             TcpChannel channel = new TcpChannel(props, binaryClientProv, binaryProv);
@@ -40,9 +40,10 @@ namespace OSGIFramework.Helps
 
             BinaryServerFormatterSinkProvider binaryProv = new BinaryServerFormatterSinkProvider();
             BinaryClientFormatterSinkProvider binaryClientProv = new BinaryClientFormatterSinkProvider();
-            binaryProv.TypeFilterLevel = TypeFilterLevel.Full;
+            binaryProv.TypeFilterLevel = TypeFilterLevel.Low;
             IDictionary props = new Hashtable();
             props["port"] = prot;
+            props["name"] = "tcp" + prot;
             TcpChannel channel = new TcpChannel(props, binaryClientProv, binaryProv);
             IChannel registedChannel = ChannelServices.GetChannel(channel.ChannelName);
             if (registedChannel != null)

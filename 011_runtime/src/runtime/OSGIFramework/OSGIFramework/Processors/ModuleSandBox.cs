@@ -58,6 +58,7 @@ namespace  OSGIFramework.Processors
         public void Dispose()
         {
             Console.WriteLine("SandBox [" + moduleInfo.Name + "] Dispose");
+            AppDomain.Unload(appDomain);
         }
         /// <summary>
         /// create moudle object
