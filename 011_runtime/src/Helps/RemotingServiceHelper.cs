@@ -9,7 +9,7 @@ namespace OSGIFramework.Helps
 {
     public class RemotingServiceHelper
     {
-        public static void RegisterOSGIService(string requestServiceType, int prot, string serviceUri)
+        public static void RegisterOSGIService(string requestServiceType, int port, string serviceUri)
         {
             BundleContext context = BundleContext.Current;
             string moduleName = context.GetModuleName(requestServiceType);
@@ -23,12 +23,12 @@ namespace OSGIFramework.Helps
             BinaryClientFormatterSinkProvider binaryClientProv = new BinaryClientFormatterSinkProvider();
             binaryProv.TypeFilterLevel = TypeFilterLevel.Low;
             IDictionary props = new Hashtable();
-            props["port"] = prot;
+            props["port"] = port;
             TcpChannel channel = new TcpChannel(props, binaryClientProv, binaryProv);
             ChannelServices.RegisterChannel(channel);
         }
 
-        public static void RegisterOSGIService(string requestServiceType, string serviceProviderType, int prot, string serviceUri)
+        public static void RegisterOSGIService(string requestServiceType, string serviceProviderType, int port, string serviceUri)
         {
             BundleContext context = BundleContext.Current;
             string moduleName = context.GetModuleName(requestServiceType);
@@ -42,12 +42,12 @@ namespace OSGIFramework.Helps
             BinaryClientFormatterSinkProvider binaryClientProv = new BinaryClientFormatterSinkProvider();
             binaryProv.TypeFilterLevel = TypeFilterLevel.Low;
             IDictionary props = new Hashtable();
-            props["port"] = prot;
-            props["name"] = "tcp" + prot;
+            props["port"] = port;
+            props["name"] = "tcp" + port;
             TcpChannel channel = new TcpChannel(props, binaryClientProv, binaryProv);
-            IChannel registedChannel = ChannelServices.GetChannel(channel.ChannelName);
-            if (registedChannel != null)
-                ChannelServices.UnregisterChannel(registedChannel);
+            IChannel registeredChannel = ChannelServices.GetChannel(channel.ChannelName);
+            if (registeredChannel != null)
+                ChannelServices.UnregisterChannel(registeredChannel);
             ChannelServices.RegisterChannel(channel);
         }
     }

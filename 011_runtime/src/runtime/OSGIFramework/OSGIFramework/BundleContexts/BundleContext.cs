@@ -152,9 +152,9 @@ namespace OSGIFramework.BundleContexts
         #endregion
 
 
-        internal void RegisterOSGIService(string requestServiceType, int prot, string serviceUri)
+        internal void RegisterOSGIService(string requestServiceType, int port, string serviceUri)
         {
-            GetRuntime().RegisterOSGIService(requestServiceType, prot, serviceUri);
+            GetRuntime().RegisterOSGIService(requestServiceType, port, serviceUri);
         }
 
         internal ModuleInfo GetModuleInfo(string moduleName)

@@ -19,15 +19,15 @@ namespace OSGIFramework.Configuration
             if (!File.Exists(file))
                 throw new Exception(ManifestFileCollectionName + " not found!");
 
-            var manfiestPaths = new List<string>();
+            var manifestPaths = new List<string>();
             var root = XElement.Load(file);
             foreach (var m in root.Elements("Manifest"))
             {
                 if (m.Value != null && m.Value.Trim().Length > 0)
-                    manfiestPaths.Add(m.Value);
+                    manifestPaths.Add(m.Value);
             }
             var moduleConfigs = new List<ModuleInfo>();
-            foreach (var manifest in manfiestPaths)
+            foreach (var manifest in manifestPaths)
             {
                 if (!File.Exists(manifest))
                     throw new Exception("Cannot found manifest file: " + manifest);

@@ -133,8 +133,8 @@ namespace OSGIFramework.Processors
         internal object CreateNewInstance(RemoteServiceInfo rsInfo)
         {
             var url = string.Format("tcp://{0}:{1}/OSGI", rsInfo.TargetIP, rsInfo.TargetPort);
-            var commnicator = (IOSGICommunicator)Activator.GetObject(typeof(IOSGICommunicator), url);
-            var service = commnicator.OpenService(rsInfo.RequestServiceType);
+            var communicator = (IOSGICommunicator)Activator.GetObject(typeof(IOSGICommunicator), url);
+            var service = communicator.OpenService(rsInfo.RequestServiceType);
             var moduleName = GetModuleName(rsInfo.RequestServiceType);
             var dllName = GetDllName(rsInfo.RequestServiceType);
             var url2 = string.Format("tcp://{0}:{1}/{2}", rsInfo.TargetIP, service.Port, service.ServiceUri);
@@ -375,12 +375,12 @@ namespace OSGIFramework.Processors
         }
         #endregion
 
-        internal void RegisterOSGIService(string requestServiceType, int prot, string serviceUri)
+        internal void RegisterOSGIService(string requestServiceType, int port, string serviceUri)
         {
             var moduleNames = GetServiceModuleNames(requestServiceType);
             var moduleName = moduleNames.First();
             var context = moduleSandBoxes.First(t => t.ModuleName == moduleName);
-            context.RegisterOSGIService(requestServiceType, GetServiceProviderType(requestServiceType), prot, serviceUri);
+            context.RegisterOSGIService(requestServiceType, GetServiceProviderType(requestServiceType), port, serviceUri);
         }
 
         internal void TriggerEvent(string eventType, object evt)

@@ -77,12 +77,12 @@ namespace  OSGIFramework.Processors
         /// </summary>
         /// <param name="requestServiceType"></param>
         /// <param name="serviceProviderType"></param>
-        /// <param name="prot"></param>
+        /// <param name="port"></param>
         /// <param name="serviceUri"></param>
         /// <returns></returns>
-        public void RegisterOSGIService(string requestServiceType, string serviceProviderType, int prot, string serviceUri)
+        public void RegisterOSGIService(string requestServiceType, string serviceProviderType, int port, string serviceUri)
         {
-            var target = new AppDomainDelegate(requestServiceType, serviceProviderType, prot, serviceUri);
+            var target = new AppDomainDelegate(requestServiceType, serviceProviderType, port, serviceUri);
             appDomain.DoCallBack(target.RegisterOSGIService);
         }
         /// <summary>
@@ -103,19 +103,19 @@ namespace  OSGIFramework.Processors
         {
             string requestServiceType;
             string serviceProviderType;
-            int prot;
+            int port;
             string serviceUri;
 
-            public AppDomainDelegate(string requestServiceType, string serviceProviderType, int prot, string serviceUri)
+            public AppDomainDelegate(string requestServiceType, string serviceProviderType, int port, string serviceUri)
             {
                 this.requestServiceType = requestServiceType;
                 this.serviceProviderType = serviceProviderType;
-                this.prot = prot;
+                this.port = port;
                 this.serviceUri = serviceUri;
             }
             public void RegisterOSGIService()
             {
-                RemotingServiceHelper.RegisterOSGIService(requestServiceType, serviceProviderType, prot, serviceUri);
+                RemotingServiceHelper.RegisterOSGIService(requestServiceType, serviceProviderType, port, serviceUri);
             }
         }
     }
